@@ -204,8 +204,8 @@ namespace WindowsApplication1
                         image = BitmapStore.GetBitmap(DrawMod.TGame.SE1_PORTRAITBACKGROUND, 0);
                         DrawMod.Draw(ref graphics2, ref image, 0, 0, red - 1f, green - 1f, blue - 1f, 1f);
                         image = BitmapStore.GetBitmap(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
-                        int width2 = BitmapStore.GetWidth(game.Data.RegimeObj[game.Data.Turn].SymbolSpriteNr, 0);
-                        int height2 = BitmapStore.Getheight(game.Data.RegimeObj[game.Data.Turn].SymbolSpriteNr, 0);
+                        int width2 = BitmapStore.GetWidth(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
+                        int height2 = BitmapStore.Getheight(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
                         DrawMod.DrawScaledColorized(ref graphics2, ref image, -20, 0, 140, 140, width2, height2, 1f, 1f, 1f, 0.12f);
                     }
                     else
@@ -814,8 +814,8 @@ namespace WindowsApplication1
                 }
             }
             // Foreign characters get their regime symbol at 40 % of the width in the lower right
-            // corner at 60 % opacity. Index 0 is excluded by the > 0 test.
-            if (regimeById != game.Data.Turn & isPeopleType == -1 && regimeById > 0)
+            // corner at 60 % opacity.
+            if (regimeById != game.Data.Turn & isPeopleType == -1 && regimeById > -1)
             {
                 int symbolSize = (int)Math.Round((double)w * 0.4);
                 image = BitmapStore.GetBitmap(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);

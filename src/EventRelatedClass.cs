@@ -746,23 +746,23 @@ namespace WindowsApplication1
                                         popHap = 0;
                                     }
 
-                                    if (temperature >= -20 & temperature < -30)
+                                    if (temperature <= -20 & temperature > -30)
                                     {
                                         pop = Helper_DiminishValueByModifier(pop, (float)(DrawMod.RandyNumber.Next(0, 10) / 100.0));
                                     }
-                                    if (temperature >= -30 & temperature < -40)
+                                    if (temperature <= -30 & temperature > -40)
                                     {
                                         pop = Helper_DiminishValueByModifier(pop, (float)(DrawMod.RandyNumber.Next(5, 15) / 100.0));
                                     }
-                                    if (temperature >= -40 & temperature < -50)
+                                    if (temperature <= -40 & temperature > -50)
                                     {
                                         pop = Helper_DiminishValueByModifier(pop, (float)(DrawMod.RandyNumber.Next(20, 30) / 100.0));
                                     }
-                                    if (temperature >= -50 & temperature < -60)
+                                    if (temperature <= -50 & temperature > -60)
                                     {
                                         pop = Helper_DiminishValueByModifier(pop, (float)(DrawMod.RandyNumber.Next(40, 60) / 100.0));
                                     }
-                                    if (temperature >= -60 & temperature < -70)
+                                    if (temperature <= -60 & temperature > -70)
                                     {
                                         pop = Helper_DiminishValueByModifier(pop, (float)(DrawMod.RandyNumber.Next(65, 85) / 100.0));
                                     }
@@ -800,7 +800,7 @@ namespace WindowsApplication1
 											",",
 											hexY.ToString(),
 											" decreased with ",
-											change.ToString(),
+											(change * 100).ToString(),
 											" due to effective temperature below ",
 											hazardLevel.ToString(),
 											"c."
@@ -1028,23 +1028,23 @@ namespace WindowsApplication1
                                         workerHap = 0;
                                     }
 
-                                    if (temperature >= -20 & temperature < -30)
+                                    if (temperature <= -20 & temperature > -30)
                                     {
                                         workers = Helper_DiminishValueByModifier(workers, (float)(DrawMod.RandyNumber.Next(0, 10) / 100.0));
                                     }
-                                    if (temperature >= -30 & temperature < -40)
+                                    if (temperature <= -30 & temperature > -40)
                                     {
                                         workers = Helper_DiminishValueByModifier(workers, (float)(DrawMod.RandyNumber.Next(5, 15) / 100.0));
                                     }
-                                    if (temperature >= -40 & temperature < -50)
+                                    if (temperature <= -40 & temperature > -50)
                                     {
                                         workers = Helper_DiminishValueByModifier(workers, (float)(DrawMod.RandyNumber.Next(20, 30) / 100.0));
                                     }
-                                    if (temperature >= -50 & temperature < -60)
+                                    if (temperature <= -50 & temperature > -60)
                                     {
                                         workers = Helper_DiminishValueByModifier(workers, (float)(DrawMod.RandyNumber.Next(40, 60) / 100.0));
                                     }
-                                    if (temperature >= -60 & temperature < -70)
+                                    if (temperature <= -60 & temperature > -70)
                                     {
                                         workers = Helper_DiminishValueByModifier(workers, (float)(DrawMod.RandyNumber.Next(65, 85) / 100.0));
                                     }
@@ -1080,7 +1080,7 @@ namespace WindowsApplication1
 											",",
 											hexY.ToString(),
 											" decreased with ",
-											change.ToString(),
+											(change * 100).ToString(),
 											" due to effective temperature below ",
 											hazardLevel.ToString(),
 											"c."
@@ -1249,23 +1249,23 @@ namespace WindowsApplication1
                                 {
                                     hazardLevel = temperature;
                                     before = colonists;
-                                    if (temperature >= -20 & temperature < -30)
+                                    if (temperature <= -20 & temperature > -30)
                                     {
                                         colonists = Helper_DiminishValueByModifier(colonists, (float)(DrawMod.RandyNumber.Next(0, 10) / 100.0));
                                     }
-                                    if (temperature >= -30 & temperature < -40)
+                                    if (temperature <= -30 & temperature > -40)
                                     {
                                         colonists = Helper_DiminishValueByModifier(colonists, (float)(DrawMod.RandyNumber.Next(5, 15) / 100.0));
                                     }
-                                    if (temperature >= -40 & temperature < -50)
+                                    if (temperature <= -40 & temperature > -50)
                                     {
                                         colonists = Helper_DiminishValueByModifier(colonists, (float)(DrawMod.RandyNumber.Next(20, 30) / 100.0));
                                     }
-                                    if (temperature >= -50 & temperature < -60)
+                                    if (temperature <= -50 & temperature > -60)
                                     {
                                         colonists = Helper_DiminishValueByModifier(colonists, (float)(DrawMod.RandyNumber.Next(40, 60) / 100.0));
                                     }
-                                    if (temperature >= -60 & temperature < -70)
+                                    if (temperature <= -60 & temperature > -70)
                                     {
                                         colonists = Helper_DiminishValueByModifier(colonists, (float)(DrawMod.RandyNumber.Next(65, 85) / 100.0));
                                     }
@@ -1283,7 +1283,7 @@ namespace WindowsApplication1
 											",",
 											hexY.ToString(),
 											" decreased with ",
-											change.ToString(),
+											(change * 100).ToString(),
 											" due to effective temperature below ",
 											hazardLevel.ToString(),
 											"c."
@@ -1649,11 +1649,11 @@ namespace WindowsApplication1
                         // The consumed amount in this message is read from the list before item 7
                         // is set to 0 below.
                         this.Helper_ZoneLog(hed.zoneId, "Recruits and Colonists had a lack of food and only consumed " + game.Data.LocObj[hed.locNr].items.list.FindWeight(7, -1, -1, -1, -1, -1).ToString() + " of " + (need9 + need12).ToString() + " of food needed. ", LogType.PublicEconomy, -1, 0);
-                        // On a shortfall, the fed ratio is divided by 4 and the cut is rounded up.
+                        // On a shortfall, the unfed share is divided by 4 and the cut is rounded up.
                         // Example: food 20 against item 9 = 30 and item 12 = 10 gives 0.5 / 4 =
                         // 0.125. Item 9 loses ceil(3.75) = 4 to 26, and item 12 loses ceil(1.25) =
                         // 2 to 8.
-                        float fedRatio = (float)((double)food / (double)(need9 + need12));
+                        float fedRatio = (float)(1.0 - (double)food / (double)(need9 + need12));
                         fedRatio /= 4f;
                         int cut = (int)Math.Round(Math.Ceiling((double)(need9 * fedRatio)));
                         need9 -= cut;

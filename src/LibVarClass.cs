@@ -1,0 +1,9 @@
+namespace WindowsApplication1
+{
+    /// <summary>A variable that a library defines for every hex; its number is its slot in DataClass.LibVarObj.</summary>
+    public class LibVarClass
+    {
+        public string name = "";
+        public string library = "";
+    }
+}

@@ -1,0 +1,12 @@
+namespace WindowsApplication1
+{
+    public enum LogType
+    {
+        PrivateEconomy,
+        PublicEconomy,
+        PopChange,
+        PopHapinessChange,
+        WorkerChange,
+        WorkerHapinessChange
+    }
+}

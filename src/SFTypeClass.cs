@@ -1,0 +1,7 @@
+namespace WindowsApplication1
+{
+    public class SFTypeClass
+    {
+        public int Theater;
+    }
+}
