@@ -42,7 +42,7 @@ internal static class Program
         data.LocObj[0].items.list.Add(9, 20, 0, 0, 0, 0, 0, true, false);
         data.LocObj[0].items.list.Add(12, 10, 0, 0, 0, 0, 0, true, false);
         data.LocObj[0].items.list.Add(7, 25, 0, 0, 0, 0, 0, true, false);
-        data.LibVarObj = new LibVarClass[] { new LibVarClass { name = "radProtectPoints", library = "SE_Data" }, new LibVarClass { name = "freefolk", library = "SE_Data" } };
+        data.LibVarObj = new LibVarClass[] { new LibVarClass { Name = "radProtectPoints", Library = "SE_Data" }, new LibVarClass { Name = "freefolk", Library = "SE_Data" } };
         AddList(game, "SE_Data", 187);
         AddList(game, "SE_Data", 166, Row(4, 1, "workerPoints", 3, 5), Row(4, 1, "popPoints", 3, 10));
         HelperEconomyData hed = new HelperEconomyData { zoneId = 1, regid = 1, regtype = 1, locNr = 0, pop = 40, worker = 20, freeFolk = 15, popHapiness = 60, workerHapiness = 55, atmosHazard = 2 };

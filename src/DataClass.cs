@@ -27,7 +27,7 @@ namespace WindowsApplication1
         {
             for (int index = 0; index <= LibVarObj.GetUpperBound(0); index++)
             {
-                if (LibVarObj[index].name == name & LibVarObj[index].library == lib)
+                if (LibVarObj[index].Name == name & LibVarObj[index].Library == lib)
                     return index;
             }
             return -1;

@@ -12,7 +12,7 @@ public class ExposureTests
     {
         game.Data.MapObj = new MapClass[] { new MapClass(2, 2) };
         game.Data.LocObj = new LocationClass[] { new LocationClass { X = 1, Y = 1 } };
-        game.Data.LibVarObj = new LibVarClass[] { new LibVarClass { name = "freefolk", library = "SE_Data" }, new LibVarClass { name = "radProtectPoints", library = "SE_Data" } };
+        game.Data.LibVarObj = new LibVarClass[] { new LibVarClass { Name = "freefolk", Library = "SE_Data" }, new LibVarClass { Name = "radProtectPoints", Library = "SE_Data" } };
         Fixture.AddList(game, "SE_Data", 187);
         Fixture.AddList(game, "SE_Data", 166, Fixture.Row(4, 1, "workerPoints", 3, 5), Fixture.Row(4, 1, "popPoints", 3, 10));
         HelperEconomyData hed = new HelperEconomyData { zoneId = 1, regid = 7, locNr = 0, pop = pop, worker = worker, popHapiness = 50, workerHapiness = 50 };
@@ -118,43 +118,40 @@ public class ExposureTests
         Assert.DoesNotContain("0,0", log);
     }
 
-    [Fact]
-    public void RecruitsAndColonistsEatFoodAndStarveByTheUnfedShare()
+    /// <summary>Runs the step for a regime of type 1 whose location holds 30 of item 9, 10 of item 12 and the food.</summary>
+    private static GameClass Feed(int food)
     {
         GameClass game = new GameClass();
         HelperEconomyData hed = Zone(game, 0, 0);
         hed.regtype = 1;
         SetItem(game, 9, 30);
         SetItem(game, 12, 10);
-        SetItem(game, 7, 50);
-
+        SetItem(game, 7, food);
         game.EventRelatedObj.ZoneEconomy_ExposureEffects(ref hed, "SE_Data");
+        return game;
+    }
+
+    [Fact]
+    public void RecruitsAndColonistsEatFoodAndStarveByTheUnfedShare()
+    {
+        GameClass game = Feed(50);
 
         Assert.Equal(10, Item(game, 7));
         Assert.Equal(30, Item(game, 9));
         Assert.Equal(10, Item(game, 12));
         Assert.Contains("Recruits and Colonists consumed 40 food.", Log(game));
-        StringListClass locationLog = game.Data.LocObj[0].Log;
-        Assert.Equal("40", locationLog.GetData2(0, 302, 1, 7, 3));
-        Assert.Equal("40", locationLog.GetData2(0, 303, 1, 7, 3));
+        Assert.Equal("40", game.Data.LocObj[0].Log.GetData2(0, 302, 1, 7, 3));
+        Assert.Equal("40", game.Data.LocObj[0].Log.GetData2(0, 303, 1, 7, 3));
 
         // 10 food of 40 leaves three quarters unfed: 30 * 0.75 / 4 and 10 * 0.75 / 4, rounded up.
-        game = new GameClass();
-        hed = Zone(game, 0, 0);
-        hed.regtype = 1;
-        SetItem(game, 9, 30);
-        SetItem(game, 12, 10);
-        SetItem(game, 7, 10);
-
-        game.EventRelatedObj.ZoneEconomy_ExposureEffects(ref hed, "SE_Data");
+        game = Feed(10);
 
         Assert.Equal(0, Item(game, 7));
         Assert.Equal(24, Item(game, 9));
         Assert.Equal(8, Item(game, 12));
         Assert.Contains("Recruits and Colonists had a lack of food and only consumed 10 of 40 of food needed.", Log(game));
-        locationLog = game.Data.LocObj[0].Log;
-        Assert.Equal("10", locationLog.GetData2(0, 302, 1, 7, 3));
-        Assert.Equal("40", locationLog.GetData2(0, 303, 1, 7, 3));
+        Assert.Equal("10", game.Data.LocObj[0].Log.GetData2(0, 302, 1, 7, 3));
+        Assert.Equal("40", game.Data.LocObj[0].Log.GetData2(0, 303, 1, 7, 3));
     }
 
     [Fact]
