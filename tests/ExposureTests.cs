@@ -158,6 +158,7 @@ public class ExposureTests
     public void AssetsProtectTheirHexByLevelAndEffectivenessAndOnlyLiveAssetsCount()
     {
         GameClass game = new GameClass();
+        DrawMod.RandyNumber = new Random(4);
         HelperEconomyData hed = Zone(game, 30, 15);
         // Condition 60 and damage 200 leave 64 %: 175 degrees of warmth on level 0, 32 on level -1.
         Asset(game, hed, 0, 0, 0, 200, 60);
