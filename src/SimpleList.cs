@@ -37,14 +37,9 @@ namespace WindowsApplication1
         {
             int nr = FindNr(tid, -1, -1, -1, -1, -1);
             if (nr > -1)
-            {
                 Weight[nr] += tweight;
-                return;
-            }
-            nr = Append(tid);
-            Weight[nr] = tweight;
-            Data1[nr] = tdata1;
-            Data2[nr] = tdata2;
+            else
+                Add(tid, tweight, tdata1, tdata2, 0, 0, 0, true, false);
         }
 
         /// <summary>The weight of the entry with this id, 0 when there is none. Every caller passes -1 for the other values.</summary>
