@@ -191,7 +191,7 @@ namespace WindowsApplication1
                 {
                     // -999 is a sentinel that asks for a black block. It is reset to 0 so that no
                     // change badge is drawn later.
-                    DrawMod.DrawBlock(ref graphics1, 0, 0, w, h, 0, 0, 0, (int)byte.MaxValue);
+                    DrawMod.DrawBlock(ref graphics1, 0, 0, 100, 140, 0, 0, 0, (int)byte.MaxValue);
                     relChange = 0;
                 }
                 else if (regimeById != game.Data.Turn)

@@ -139,6 +139,17 @@ public class PortraitTests
     }
 
     [Fact]
+    public void BlackBackgroundOfRelChangeMinus999CoversASmallPortraitWhole()
+    {
+        Leader(1);
+
+        Bitmap portrait = game.CustomBitmapObj.DrawLeaderPortrait(1, 50, 70, false, -999);
+
+        // Outside the top-left quarter, above the uniform rows and the corner symbol.
+        Assert.Equal(Color.FromArgb(255, 0, 0, 0), portrait.GetPixel(40, 30));
+    }
+
+    [Fact]
     public void FaceAgesFromTheYoungColumnToTheAgedColumn()
     {
         Leader(1, 61, 5);
