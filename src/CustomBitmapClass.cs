@@ -121,7 +121,7 @@ namespace WindowsApplication1
             System.Drawing.Graphics graphics2 = System.Drawing.Graphics.FromImage((System.Drawing.Image)bitmap2);
             int uniformVariant = 0;
             int seedOffset = 0;
-            if (fromUnr > -1)
+            if (fromUnr > -1 && game.Data.UnitObj[fromUnr].Historical > -1)
             {
                 int hisVar = game.Data.HistoricalUnitObj[game.Data.UnitObj[fromUnr].Historical].GiveHisVarValue(13);
                 if (hisVar > 0)
@@ -723,6 +723,7 @@ namespace WindowsApplication1
             }
             graphics1.Dispose();
             graphics2.Dispose();
+            bitmap2.Dispose();
             // The relation bar is dropped for people portraits, for ids below 1, and when the
             // change is outside -100..100.
             if (isPeoplePortraitGroup < 1)

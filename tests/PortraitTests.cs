@@ -85,6 +85,10 @@ public class PortraitTests
         AssertColour(Purple, portrait.GetPixel(50, 130));
         AssertColour(Orange, game.CustomBitmapObj.DrawLeaderPortrait(2, 100, 140).GetPixel(50, 130));
         AssertColour(Cyan, game.CustomBitmapObj.DrawLeaderPortrait(3, 100, 140).GetPixel(50, 130));
+        // A unit with no historical unit gives no uniform variant.
+        game.Data.UnitObj = new UnitClass[] { new UnitClass() };
+        game.Data.UnitCounter = 0;
+        AssertColour(Purple, game.CustomBitmapObj.DrawLeaderPortrait(1, 100, 140, fromUnr: 0).GetPixel(50, 130));
     }
 
     [Fact]
