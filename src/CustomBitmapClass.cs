@@ -63,7 +63,7 @@ namespace WindowsApplication1
             int roundsAlive = game.Data.Round - birthRound;
             // Age is counted as six rounds per year. For example, 180 rounds since birth gives age
             // 30. Every age threshold below works in these years.
-            int age = (int)Math.Round((double)roundsAlive / 6.0);
+            int age = (int)Math.Round(roundsAlive / 6.0);
             // Both generators are seeded from the character id, so a character looks the same
             // every time it is drawn. The order of Next calls is part of that look: adding,
             // removing or reordering a call on random1 or random2 changes the portraits of
@@ -109,16 +109,16 @@ namespace WindowsApplication1
             }
             // The working canvas is always 100x140. Every source and destination rectangle below
             // assumes this size. Other sizes are only produced by scaling at the end.
-            System.Drawing.Bitmap bitmap1 = new System.Drawing.Bitmap(100, 140, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-            bitmap1.SetResolution((float)DrawMod.DPIx, (float)DrawMod.DPIy);
-            System.Drawing.Graphics graphics1 = System.Drawing.Graphics.FromImage((System.Drawing.Image)bitmap1);
-            graphics1.Clear(System.Drawing.Color.Transparent);
-            // bitmap2 holds the background, and each pass of the layer loop composites onto it. It
-            // is only cleared explicitly on the transparent path. On the other paths a background
-            // image is drawn first.
-            System.Drawing.Bitmap bitmap2 = new System.Drawing.Bitmap(100, 140, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-            bitmap2.SetResolution((float)DrawMod.DPIx, (float)DrawMod.DPIy);
-            System.Drawing.Graphics graphics2 = System.Drawing.Graphics.FromImage((System.Drawing.Image)bitmap2);
+            System.Drawing.Bitmap canvas = new System.Drawing.Bitmap(100, 140, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+            canvas.SetResolution(DrawMod.DPIx, DrawMod.DPIy);
+            System.Drawing.Graphics canvasGraphics = System.Drawing.Graphics.FromImage(canvas);
+            canvasGraphics.Clear(System.Drawing.Color.Transparent);
+            // background holds the background, and each pass of the layer loop composites onto it.
+            // It is only cleared explicitly on the transparent path. On the other paths a
+            // background image is drawn first.
+            System.Drawing.Bitmap background = new System.Drawing.Bitmap(100, 140, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+            background.SetResolution(DrawMod.DPIx, DrawMod.DPIy);
+            System.Drawing.Graphics backgroundGraphics = System.Drawing.Graphics.FromImage(background);
             int uniformVariant = 0;
             int seedOffset = 0;
             if (fromUnr > -1 && game.Data.UnitObj[fromUnr].Historical > -1)
@@ -126,38 +126,38 @@ namespace WindowsApplication1
                 int hisVar = game.Data.HistoricalUnitObj[game.Data.UnitObj[fromUnr].Historical].GiveHisVarValue(13);
                 if (hisVar > 0)
                     uniformVariant = hisVar;
-                seedOffset = (int)Math.Round((double)uniformVariant * ((double)game.Data.GameID / 1000.0));
+                seedOffset = (int)Math.Round(uniformVariant * (game.Data.GameID / 1000.0));
             }
             // 9999 marks a uniform event picture with no people group, so the uniform is still
             // drawn even when no face part was found.
             if (isUniformEventPic > 0 && isPeoplePortraitGroup < 1)
                 isPeoplePortraitGroup = 9999;
-            bool flag2 = false;
+            bool fromFile = false;
             System.Drawing.Bitmap image;
             float red;
             float green;
             float blue;
-            // A named file longer than three characters replaces the whole layered face, and flag2
-            // then skips the background, layers and uniform. The trade marks, relation bar and
-            // regime symbol are still added.
+            // A named file longer than three characters replaces the whole layered face, and
+            // fromFile then skips the background, layers and uniform. The trade marks, relation
+            // bar and regime symbol are still added.
             if (portraitFile.Length > 3)
             {
                 System.IO.FileStream fileStream = new System.IO.FileStream(game.AppPath + "graphics/shadow/portraits/" + portraitFile, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                System.Drawing.Bitmap bitmap3 = (System.Drawing.Bitmap)System.Drawing.Image.FromStream((System.IO.Stream)fileStream);
-                bitmap3.SetResolution((float)DrawMod.DPIx, (float)DrawMod.DPIy);
+                System.Drawing.Bitmap portraitBitmap = (System.Drawing.Bitmap)System.Drawing.Image.FromStream(fileStream);
+                portraitBitmap.SetResolution(DrawMod.DPIx, DrawMod.DPIy);
                 fileStream.Close();
                 fileStream.Dispose();
-                DrawMod.DrawSimple(ref graphics1, ref bitmap3, 0, 0);
-                bitmap3.Dispose();
-                flag2 = true;
+                DrawMod.DrawSimple(ref canvasGraphics, ref portraitBitmap, 0, 0);
+                portraitBitmap.Dispose();
+                fromFile = true;
             }
-            if (!flag2)
+            if (!fromFile)
             {
                 // People portraits and callers asking for transparency get an empty background.
                 // The tinted variants below are never drawn for them.
                 if (isPeoplePortraitGroup > 0 | transBG)
                 {
-                    graphics2.Clear(System.Drawing.Color.Transparent);
+                    backgroundGraphics.Clear(System.Drawing.Color.Transparent);
                 }
                 else if (leaderKind == 1)
                 {
@@ -169,49 +169,49 @@ namespace WindowsApplication1
                     {
                         // Trade colours are stored as 0–255 and scaled to 0–1 here. They are only
                         // used when a trade row exists and the designer value is at least 151.
-                        red = (float)(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 7]) / (double)byte.MaxValue);
-                        green = (float)(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 8]) / (double)byte.MaxValue);
-                        blue = (float)(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 9]) / (double)byte.MaxValue);
+                        red = (float)(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 7]) / byte.MaxValue);
+                        green = (float)(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 8]) / byte.MaxValue);
+                        blue = (float)(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 9]) / byte.MaxValue);
                     }
                     else
                     {
                         // With no trade colour a tint is rolled instead. Next(64, 127) / 128 lies
                         // in 0.5–0.99, so red and blue land in 0.75–1.24 and green in 0.85–1.34.
-                        red = (float)((double)random2.Next(64, 127) / 128.0) + 0.25f;
-                        green = (float)((double)random2.Next(64, 127) / 128.0) + 0.35f;
-                        blue = (float)((double)random2.Next(64, 127) / 128.0) + 0.25f;
+                        red = (float)(random2.Next(64, 127) / 128.0) + 0.25f;
+                        green = (float)(random2.Next(64, 127) / 128.0) + 0.35f;
+                        blue = (float)(random2.Next(64, 127) / 128.0) + 0.25f;
                     }
                     image = BitmapStore.GetBitmap(DrawMod.TGame.SE1_PORTRAITBACKGROUND, 0);
                     // Draw takes colour offsets, so 1.0 is subtracted. A tint of 1.0 leaves a
                     // channel unchanged, lower values darken it and higher ones brighten it. The
                     // alpha is a roll between 0.50 and 0.99.
-                    DrawMod.Draw(ref graphics2, ref image, 0, 0, red - 1f, green - 1f, blue - 1f, (float)((double)random2.Next(50, 100) / 100.0));
+                    DrawMod.Draw(ref backgroundGraphics, ref image, 0, 0, red - 1f, green - 1f, blue - 1f, (float)(random2.Next(50, 100) / 100.0));
                 }
                 else if (relChange == -999)
                 {
                     // -999 is a sentinel that asks for a black block. It is reset to 0 so that no
                     // change badge is drawn later.
-                    DrawMod.DrawBlock(ref graphics1, 0, 0, 100, 140, 0, 0, 0, (int)byte.MaxValue);
+                    DrawMod.DrawBlock(ref canvasGraphics, 0, 0, 100, 140, 0, 0, 0, byte.MaxValue);
                     relChange = 0;
                 }
                 else if (regimeById != game.Data.Turn)
                 {
                     if (regimeById > -1)
                     {
-                        red = (float)((double)game.Data.RegimeObj[regimeById].Red / (double)byte.MaxValue);
-                        green = (float)((double)game.Data.RegimeObj[regimeById].Green / (double)byte.MaxValue);
-                        blue = (float)((double)game.Data.RegimeObj[regimeById].Blue / (double)byte.MaxValue);
+                        red = (float)((double)game.Data.RegimeObj[regimeById].Red / byte.MaxValue);
+                        green = (float)((double)game.Data.RegimeObj[regimeById].Green / byte.MaxValue);
+                        blue = (float)((double)game.Data.RegimeObj[regimeById].Blue / byte.MaxValue);
                         image = BitmapStore.GetBitmap(DrawMod.TGame.SE1_PORTRAITBACKGROUND, 0);
-                        DrawMod.Draw(ref graphics2, ref image, 0, 0, red - 1f, green - 1f, blue - 1f, 1f);
+                        DrawMod.Draw(ref backgroundGraphics, ref image, 0, 0, red - 1f, green - 1f, blue - 1f, 1f);
                         image = BitmapStore.GetBitmap(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
-                        int width2 = BitmapStore.GetWidth(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
-                        int height2 = BitmapStore.Getheight(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
-                        DrawMod.DrawScaledColorized(ref graphics2, ref image, -20, 0, 140, 140, width2, height2, 1f, 1f, 1f, 0.12f);
+                        int symbolWidth = BitmapStore.GetWidth(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
+                        int symbolHeight = BitmapStore.Getheight(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
+                        DrawMod.DrawScaledColorized(ref backgroundGraphics, ref image, -20, 0, 140, 140, symbolWidth, symbolHeight, 1f, 1f, 1f, 0.12f);
                     }
                     else
                     {
                         image = BitmapStore.GetBitmap(DrawMod.TGame.SE1_PORTRAITBACKGROUND, 0);
-                        DrawMod.DrawSimple(ref graphics2, ref image, 0, 0);
+                        DrawMod.DrawSimple(ref backgroundGraphics, ref image, 0, 0);
                     }
                 }
                 else if (groupId > 0)
@@ -227,22 +227,22 @@ namespace WindowsApplication1
                     if (groupLeader == charId)
                     {
                         image = BitmapStore.GetBitmap(DrawMod.TGame.SE1_PORTRAITBACKGROUNDFACTIONLEADER, 0);
-                        DrawMod.Draw(ref graphics2, ref image, 0, 0, -0.75f + red, -0.75f + green, -0.75f + blue, 1f);
+                        DrawMod.Draw(ref backgroundGraphics, ref image, 0, 0, -0.75f + red, -0.75f + green, -0.75f + blue, 1f);
                     }
                     else
                     {
                         image = BitmapStore.GetBitmap(DrawMod.TGame.SE1_PORTRAITBACKGROUND, 0);
-                        DrawMod.Draw(ref graphics2, ref image, 0, 0, -0.75f + red, -0.75f + green, -0.75f + blue, 1f);
+                        DrawMod.Draw(ref backgroundGraphics, ref image, 0, 0, -0.75f + red, -0.75f + green, -0.75f + blue, 1f);
                     }
                 }
                 else
                 {
                     image = BitmapStore.GetBitmap(DrawMod.TGame.SE1_PORTRAITBACKGROUND, 0);
-                    DrawMod.DrawSimple(ref graphics2, ref image, 0, 0);
+                    DrawMod.DrawSimple(ref backgroundGraphics, ref image, 0, 0);
                 }
             }
-            bool flag3 = false;
-            if (!flag2)
+            bool partDrawn = false;
+            if (!fromFile)
             {
                 // Layers run from 1 to 5, each one drawn on top of the last. Layer 5 is the one
                 // affected by hair loss, and layers 1 and 4 fade in their aged image with age.
@@ -285,7 +285,7 @@ namespace WindowsApplication1
                                 // 303 px sheet with 100 px rows holds floor(303 / 101) = 3
                                 // variants. The same gap appears in the source y of (partHeight +
                                 // 1) * partRow below.
-                                int variantCount = (int)Math.Round(Math.Floor((double)picHeight / (double)(rowHeight + 1)));
+                                int variantCount = (int)Math.Round(Math.Floor((double)picHeight / (rowHeight + 1)));
                                 for (int variant = 1; variant <= variantCount; ++variant)
                                     simpleList.Add((int)Math.Round(Conversion.Val(game.Data.StringListObj[partListId].Data[index, 0])) * 10 + variant, 10, (int)Math.Round(Conversion.Val(game.Data.StringListObj[partListId].Data[index, 0])), variant, 0, 0, 0, true, false);
                             }
@@ -298,12 +298,12 @@ namespace WindowsApplication1
                             // different game gives different faces, and seedOffset separates units
                             // with a uniform variant.
                             int seed = isRegId + game.Data.GameID * layer + seedOffset;
-                            slot = simpleList.GetRandomSlotbasedOnWeightWithSeed((object)seed);
+                            slot = simpleList.GetRandomSlotbasedOnWeightWithSeed(seed);
                         }
                         else
                         {
                             int seed = isPeopleId + game.Data.GameID * layer + seedOffset;
-                            slot = simpleList.GetRandomSlotbasedOnWeightWithSeed((object)seed);
+                            slot = simpleList.GetRandomSlotbasedOnWeightWithSeed(seed);
                         }
                         // If no part matches this group and layer, partId keeps its value from the
                         // previous layer, so that part id is reused.
@@ -362,24 +362,24 @@ namespace WindowsApplication1
                             // Saturation starts at 1.35 at age 15 and falls to 1.0 at 40. For
                             // example, age 27 gives 1.35 - 0.35 * 12 / 25 = 1.182. Ages 40–49 stay
                             // at 1.0.
-                            saturation = (float)(1.35 - 0.35 * ((double)(age - 15) / 25.0));
+                            saturation = (float)(1.35 - 0.35 * ((age - 15) / 25.0));
                         }
                         else if (age >= 50)
                         {
                             // From 50 on it drops by 0.005 a year, so age 60 gives 0.95. Once the
                             // value falls under 0.9, which happens after 70, it is set to 0.8.
-                            saturation = (float)(1.0 - (double)(age - 50) / 200.0);
-                            if ((double)saturation < 0.9)
+                            saturation = (float)(1.0 - (age - 50) / 200.0);
+                            if (saturation < 0.9)
                                 saturation = 0.8f;
                         }
-                        // The layers drawn so far are placed over the background in bitmap2, and
-                        // the result is copied back onto bitmap1. The background therefore ends up
+                        // The layers drawn so far are placed over the background bitmap, and the
+                        // result is copied back onto canvas. The background therefore ends up
                         // behind all earlier layers, while later layers go on top.
                         if (saturation != 1f)
-                            DrawMod.DrawSaturized(ref graphics2, ref bitmap1, 0, 0, saturation);
+                            DrawMod.DrawSaturized(ref backgroundGraphics, ref canvas, 0, 0, saturation);
                         else
-                            DrawMod.DrawSimple(ref graphics2, ref bitmap1, 0, 0);
-                        DrawMod.DrawSimple(ref graphics1, ref bitmap2, 0, 0);
+                            DrawMod.DrawSimple(ref backgroundGraphics, ref canvas, 0, 0);
+                        DrawMod.DrawSimple(ref canvasGraphics, ref background, 0, 0);
                     }
                     if (partId > 0)
                     {
@@ -415,7 +415,7 @@ namespace WindowsApplication1
                         // age / 60. For example, age 30 gives 0.5. From 60 on only the aged image
                         // is drawn.
                         if (layer == 1 & age < 60)
-                            agedAlpha = (float)((double)age / 60.0);
+                            agedAlpha = (float)(age / 60.0);
                         else if (layer == 1 & age >= 60)
                         {
                             agedAlpha = 1f;
@@ -432,7 +432,7 @@ namespace WindowsApplication1
                             // px gap.
                             srcRect = new System.Drawing.Rectangle(101, (partHeight + 1) * partRow, 100, partHeight);
                             dstRect = new System.Drawing.Rectangle(0, partTop, 100, partHeight);
-                            DrawMod.DrawSimplePart2(ref graphics1, ref image, srcRect, dstRect);
+                            DrawMod.DrawSimplePart2(ref canvasGraphics, ref image, srcRect, dstRect);
                         }
                         else
                         {
@@ -441,28 +441,28 @@ namespace WindowsApplication1
                                 image = BitmapStore.GetBitmap(game.Data.EventPicNr[partPic], 0);
                                 srcRect = new System.Drawing.Rectangle(0, (partHeight + 1) * partRow, 100, partHeight);
                                 dstRect = new System.Drawing.Rectangle(0, partTop, 100, partHeight);
-                                DrawMod.DrawSimplePart2(ref graphics1, ref image, srcRect, dstRect);
+                                DrawMod.DrawSimplePart2(ref canvasGraphics, ref image, srcRect, dstRect);
                             }
                             else if (youngAlpha > 0.0f)
                             {
                                 image = BitmapStore.GetBitmap(game.Data.EventPicNr[partPic], 0);
                                 srcRect = new System.Drawing.Rectangle(0, (partHeight + 1) * partRow, 100, partHeight);
                                 dstRect = new System.Drawing.Rectangle(0, partTop, 100, partHeight);
-                                DrawMod.DrawSimplePart2Coloured(ref graphics1, ref image, srcRect, dstRect, 0.0f, 0.0f, 0.0f, youngAlpha);
+                                DrawMod.DrawSimplePart2Coloured(ref canvasGraphics, ref image, srcRect, dstRect, 0.0f, 0.0f, 0.0f, youngAlpha);
                             }
                             if (agedAlpha == 1f)
                             {
                                 image = BitmapStore.GetBitmap(game.Data.EventPicNr[partPic], 0);
                                 srcRect = new System.Drawing.Rectangle(101, (partHeight + 1) * partRow, 100, partHeight);
                                 dstRect = new System.Drawing.Rectangle(0, partTop, 100, partHeight);
-                                DrawMod.DrawSimplePart2(ref graphics1, ref image, srcRect, dstRect);
+                                DrawMod.DrawSimplePart2(ref canvasGraphics, ref image, srcRect, dstRect);
                             }
                             else if (agedAlpha > 0.0f)
                             {
                                 image = BitmapStore.GetBitmap(game.Data.EventPicNr[partPic], 0);
                                 srcRect = new System.Drawing.Rectangle(101, (partHeight + 1) * partRow, 100, partHeight);
                                 dstRect = new System.Drawing.Rectangle(0, partTop, 100, partHeight);
-                                DrawMod.DrawSimplePart2Coloured(ref graphics1, ref image, srcRect, dstRect, 0.0f, 0.0f, 0.0f, agedAlpha);
+                                DrawMod.DrawSimplePart2Coloured(ref canvasGraphics, ref image, srcRect, dstRect, 0.0f, 0.0f, 0.0f, agedAlpha);
                             }
                         }
                         if (leaderKind == 1 & layer == 5 & styleRoll < 50)
@@ -472,24 +472,24 @@ namespace WindowsApplication1
                             dstRect = new System.Drawing.Rectangle(0, partTop, 100, partHeight);
                             // An extra tinted copy of the aged image at 5–29 % strength, and in 66
                             // % of the cases a dark young overlay as well. Both consume random2.
-                            DrawMod.DrawSimplePart2ColouredNew(ref graphics1, ref image, srcRect, dstRect, 0.0f, 1f, 1f, (float)((double)random2.Next(5, 30) / 100.0));
+                            DrawMod.DrawSimplePart2ColouredNew(ref canvasGraphics, ref image, srcRect, dstRect, 0.0f, 1f, 1f, (float)(random2.Next(5, 30) / 100.0));
                             if (random2.Next(0, 100) < 66)
                             {
                                 image = BitmapStore.GetBitmap(game.Data.EventPicNr[partPic], 0);
                                 srcRect = new System.Drawing.Rectangle(0, (partHeight + 1) * partRow, 100, partHeight);
                                 dstRect = new System.Drawing.Rectangle(0, partTop, 100, partHeight);
-                                DrawMod.DrawSimplePart2Coloured(ref graphics1, ref image, srcRect, dstRect, 0.0f, 0.0f, 0.0f, (float)((double)random2.Next(10, 70) / 100.0));
+                                DrawMod.DrawSimplePart2Coloured(ref canvasGraphics, ref image, srcRect, dstRect, 0.0f, 0.0f, 0.0f, (float)(random2.Next(10, 70) / 100.0));
                             }
                         }
                         // Records that at least one part was drawn. The uniform is only added on
                         // top of a drawn face, except for the 9999 event case.
-                        flag3 = true;
+                        partDrawn = true;
                     }
                     ++layer;
                 }
                 while (layer <= 5);
             }
-            if (!flag2 && flag3 | isPeoplePortraitGroup == 9999)
+            if (!fromFile && partDrawn | isPeoplePortraitGroup == 9999)
             {
                 if (isUniformEventPic > -1)
                 {
@@ -506,12 +506,12 @@ namespace WindowsApplication1
                         uniformColumn = 1;
                     if (isPeopleType == 14)
                         uniformColumn = 2;
-                    bool flag4 = false;
+                    bool hasTintRow = false;
                     int picIndex = isUniformEventPic;
                     // A sheet at least 280 px tall has a second 140 px row, which is drawn below
                     // tinted in the regime colour.
                     if (BitmapStore.Getheight(game.Data.EventPicNr[picIndex], 0) >= 280)
-                        flag4 = true;
+                        hasTintRow = true;
                     int picColumn = uniformColumn;
                     // When the sheet is narrower than the wanted column, column 0 is used instead.
                     if (BitmapStore.GetWidth(game.Data.EventPicNr[picIndex], 0) < (picColumn + 1) * 100)
@@ -519,13 +519,13 @@ namespace WindowsApplication1
                     image = BitmapStore.GetBitmap(game.Data.EventPicNr[picIndex], 0);
                     System.Drawing.Rectangle srcRect = new System.Drawing.Rectangle(picColumn * 100, 0, 100, 140);
                     System.Drawing.Rectangle dstRect = new System.Drawing.Rectangle(0, 0, 100, 140);
-                    DrawMod.DrawSimplePart2(ref graphics1, ref image, srcRect, dstRect);
-                    if (flag4 & regimeById > -1)
+                    DrawMod.DrawSimplePart2(ref canvasGraphics, ref image, srcRect, dstRect);
+                    if (hasTintRow & regimeById > -1)
                     {
-                        red = (float)((double)game.Data.RegimeObj[regimeById].Red / (double)byte.MaxValue);
-                        green = (float)((double)game.Data.RegimeObj[regimeById].Green / (double)byte.MaxValue);
-                        blue = (float)((double)game.Data.RegimeObj[regimeById].Blue / (double)byte.MaxValue);
-                        bool flag5 = false;
+                        red = (float)((double)game.Data.RegimeObj[regimeById].Red / byte.MaxValue);
+                        green = (float)((double)game.Data.RegimeObj[regimeById].Green / byte.MaxValue);
+                        blue = (float)((double)game.Data.RegimeObj[regimeById].Blue / byte.MaxValue);
+                        bool useSecondColour = false;
                         // The second regime colour is used when the formation's type has theater
                         // 2, or when any unit carrying this formation has a historical unit with
                         // TempVar1 equal to 1.
@@ -533,7 +533,7 @@ namespace WindowsApplication1
                         {
                             int type = game.Data.SFObj[sfNr].Type;
                             if (game.Data.SFTypeObj[type].Theater == 2)
-                                flag5 = true;
+                                useSecondColour = true;
                             int unitCounter = game.Data.UnitCounter;
                             for (int unitIndex = 0; unitIndex <= unitCounter; ++unitIndex)
                             {
@@ -541,15 +541,15 @@ namespace WindowsApplication1
                                 for (int sfIndex = 0; sfIndex <= sfCount; ++sfIndex)
                                 {
                                     if (game.Data.UnitObj[unitIndex].SFList[sfIndex] == sfNr && game.Data.UnitObj[unitIndex].Historical > -1 && game.Data.HistoricalUnitObj[game.Data.UnitObj[unitIndex].Historical].TempVar1 == 1)
-                                        flag5 = true;
+                                        useSecondColour = true;
                                 }
                             }
                         }
-                        if (flag5)
+                        if (useSecondColour)
                         {
-                            red = (float)((double)game.Data.RegimeObj[regimeById].Red2 / (double)byte.MaxValue);
-                            green = (float)((double)game.Data.RegimeObj[regimeById].Green2 / (double)byte.MaxValue);
-                            blue = (float)((double)game.Data.RegimeObj[regimeById].Blue2 / (double)byte.MaxValue);
+                            red = (float)((double)game.Data.RegimeObj[regimeById].Red2 / byte.MaxValue);
+                            green = (float)((double)game.Data.RegimeObj[regimeById].Green2 / byte.MaxValue);
+                            blue = (float)((double)game.Data.RegimeObj[regimeById].Blue2 / byte.MaxValue);
                         }
                         // A uniform variant blends toward the colour of that row in list 200. The
                         // intermediate values are floored, so the result after the final clamp is
@@ -557,9 +557,9 @@ namespace WindowsApplication1
                         if (uniformVariant > 0)
                         {
                             int variantListId = DrawMod.TGame.HandyFunctionsObj.GetStringListByID(game.EventRelatedObj.CheckStringlistID("SE_Data", 200, 0, 0));
-                            float variantRed = (float)(Conversion.Val(DrawMod.TGame.Data.StringListObj[variantListId].GetData(0, uniformVariant, 7)) / (double)byte.MaxValue);
-                            float variantGreen = (float)(Conversion.Val(DrawMod.TGame.Data.StringListObj[variantListId].GetData(0, uniformVariant, 8)) / (double)byte.MaxValue);
-                            float variantBlue = (float)(Conversion.Val(DrawMod.TGame.Data.StringListObj[variantListId].GetData(0, uniformVariant, 9)) / (double)byte.MaxValue);
+                            float variantRed = (float)(Conversion.Val(DrawMod.TGame.Data.StringListObj[variantListId].GetData(0, uniformVariant, 7)) / byte.MaxValue);
+                            float variantGreen = (float)(Conversion.Val(DrawMod.TGame.Data.StringListObj[variantListId].GetData(0, uniformVariant, 8)) / byte.MaxValue);
+                            float variantBlue = (float)(Conversion.Val(DrawMod.TGame.Data.StringListObj[variantListId].GetData(0, uniformVariant, 9)) / byte.MaxValue);
                             red = (float)((double)red + Math.Floor(((double)variantRed - (double)red) * 0.4));
                             green = (float)((double)green + Math.Floor(((double)variantGreen - (double)green) * 0.4));
                             blue = (float)((double)blue + Math.Floor(((double)variantBlue - (double)blue) * 0.4));
@@ -573,7 +573,7 @@ namespace WindowsApplication1
                         image = BitmapStore.GetBitmap(game.Data.EventPicNr[picIndex], 0);
                         srcRect = new System.Drawing.Rectangle(picColumn * 100, 140, 100, 140);
                         dstRect = new System.Drawing.Rectangle(0, 0, 100, 140);
-                        DrawMod.DrawSimplePart2ColouredNew(ref graphics1, ref image, srcRect, dstRect, red, green, blue, 1f);
+                        DrawMod.DrawSimplePart2ColouredNew(ref canvasGraphics, ref image, srcRect, dstRect, red, green, blue, 1f);
                     }
                 }
                 else
@@ -589,10 +589,10 @@ namespace WindowsApplication1
                     int picIndex = (int)Math.Round(Conversion.Val(game.Data.StringListObj[uniformListId].GetData(0, uniformSetId, dataColumn)));
                     if (picIndex > 0)
                     {
-                        bool flag4 = false;
+                        bool hasTintRow = false;
                         if (BitmapStore.Getheight(game.Data.EventPicNr[picIndex], 0) >= 280)
-                            flag4 = true;
-                        int columnCount = (int)Math.Round(Math.Floor((double)BitmapStore.GetWidth(game.Data.EventPicNr[picIndex], 0) / 100.0));
+                            hasTintRow = true;
+                        int columnCount = (int)Math.Round(Math.Floor(BitmapStore.GetWidth(game.Data.EventPicNr[picIndex], 0) / 100.0));
                         int picColumn = 0;
                         if (columnCount > 1)
                         {
@@ -632,21 +632,21 @@ namespace WindowsApplication1
                             image = BitmapStore.GetBitmap(game.Data.EventPicNr[picIndex], 0);
                             srcRect = new System.Drawing.Rectangle(picColumn * 100, 0, 100, 140);
                             dstRect = new System.Drawing.Rectangle(0, 0, 100, 140);
-                            DrawMod.DrawSimplePart2ColouredNew(ref graphics1, ref image, srcRect, dstRect, red, green, blue, 1f);
+                            DrawMod.DrawSimplePart2ColouredNew(ref canvasGraphics, ref image, srcRect, dstRect, red, green, blue, 1f);
                         }
                         else
                         {
                             image = BitmapStore.GetBitmap(game.Data.EventPicNr[picIndex], 0);
                             srcRect = new System.Drawing.Rectangle(picColumn * 100, 0, 100, 140);
                             dstRect = new System.Drawing.Rectangle(0, 0, 100, 140);
-                            DrawMod.DrawSimplePart2(ref graphics1, ref image, srcRect, dstRect);
+                            DrawMod.DrawSimplePart2(ref canvasGraphics, ref image, srcRect, dstRect);
                         }
-                        if (flag4 & regimeById > -1)
+                        if (hasTintRow & regimeById > -1)
                         {
-                            red = (float)((double)game.Data.RegimeObj[regimeById].Red / (double)byte.MaxValue);
-                            green = (float)((double)game.Data.RegimeObj[regimeById].Green / (double)byte.MaxValue);
-                            blue = (float)((double)game.Data.RegimeObj[regimeById].Blue / (double)byte.MaxValue);
-                            bool flag5 = false;
+                            red = (float)((double)game.Data.RegimeObj[regimeById].Red / byte.MaxValue);
+                            green = (float)((double)game.Data.RegimeObj[regimeById].Green / byte.MaxValue);
+                            blue = (float)((double)game.Data.RegimeObj[regimeById].Blue / byte.MaxValue);
+                            bool useSecondColour = false;
                             // The second colour applies when the character has role 3 and a
                             // historical unit whose TempVar1 is 1.
                             if (charId > -1)
@@ -657,19 +657,19 @@ namespace WindowsApplication1
                                 {
                                     int historicalUnitById = game.HandyFunctionsObj.GetHistoricalUnitByID(historicalId);
                                     if (historicalUnitById > -1 && game.Data.HistoricalUnitObj[historicalUnitById].TempVar1 == 1)
-                                        flag5 = true;
+                                        useSecondColour = true;
                                 }
                             }
-                            if (flag5)
+                            if (useSecondColour)
                             {
-                                red = (float)((double)game.Data.RegimeObj[regimeById].Red2 / (double)byte.MaxValue);
-                                green = (float)((double)game.Data.RegimeObj[regimeById].Green2 / (double)byte.MaxValue);
-                                blue = (float)((double)game.Data.RegimeObj[regimeById].Blue2 / (double)byte.MaxValue);
+                                red = (float)((double)game.Data.RegimeObj[regimeById].Red2 / byte.MaxValue);
+                                green = (float)((double)game.Data.RegimeObj[regimeById].Green2 / byte.MaxValue);
+                                blue = (float)((double)game.Data.RegimeObj[regimeById].Blue2 / byte.MaxValue);
                             }
                             image = BitmapStore.GetBitmap(game.Data.EventPicNr[picIndex], 0);
                             srcRect = new System.Drawing.Rectangle(picColumn * 100, 140, 100, 140);
                             dstRect = new System.Drawing.Rectangle(0, 0, 100, 140);
-                            DrawMod.DrawSimplePart2ColouredNew(ref graphics1, ref image, srcRect, dstRect, red, green, blue, 1f);
+                            DrawMod.DrawSimplePart2ColouredNew(ref canvasGraphics, ref image, srcRect, dstRect, red, green, blue, 1f);
                         }
                     }
                 }
@@ -687,12 +687,12 @@ namespace WindowsApplication1
                     int iconPic = (int)Math.Round(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 5]));
                     if (iconPic > 0)
                     {
-                        int index3 = game.Data.EventPicNr[iconPic];
+                        int iconSpriteNr = game.Data.EventPicNr[iconPic];
                         int iconColumn = (int)Math.Round(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 6]));
-                        image = BitmapStore.GetBitmap(index3, 0);
+                        image = BitmapStore.GetBitmap(iconSpriteNr, 0);
                         System.Drawing.Rectangle srcRect = new System.Drawing.Rectangle(iconColumn * 80, 0, 80, 80);
                         System.Drawing.Rectangle destRect = new System.Drawing.Rectangle(0, 100, 40, 40);
-                        DrawMod.DrawSimplePart2ColouredNew(ref graphics1, ref image, srcRect, destRect, 1f, 1f, 1f, 0.5f);
+                        DrawMod.DrawSimplePart2ColouredNew(ref canvasGraphics, ref image, srcRect, destRect, 1f, 1f, 1f, 0.5f);
                     }
                 }
             }
@@ -710,20 +710,20 @@ namespace WindowsApplication1
                         int iconPic = (int)Math.Round(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 5]));
                         if (iconPic > 0)
                         {
-                            int index3 = game.Data.EventPicNr[iconPic];
+                            int iconSpriteNr = game.Data.EventPicNr[iconPic];
                             int iconColumn = (int)Math.Round(Conversion.Val(game.Data.StringListObj[tradeListId].Data[tradeRow, 6]));
-                            image = BitmapStore.GetBitmap(index3, 0);
+                            image = BitmapStore.GetBitmap(iconSpriteNr, 0);
                             System.Drawing.Rectangle srcRect = new System.Drawing.Rectangle(iconColumn * 80, 0, 80, 80);
                             System.Drawing.Rectangle destRect = new System.Drawing.Rectangle(0, 10, 30, 30);
-                            DrawMod.DrawSimplePart2ColouredNew(ref graphics1, ref image, srcRect, destRect, 1f, 1f, 1f, 0.6f);
-                            DrawMod.DrawTextColouredBradatro(ref graphics1, "MTH", game.BradatroFont5, 0, 0, System.Drawing.Color.FromArgb(170, (int)byte.MaxValue, (int)byte.MaxValue, (int)byte.MaxValue), true);
+                            DrawMod.DrawSimplePart2ColouredNew(ref canvasGraphics, ref image, srcRect, destRect, 1f, 1f, 1f, 0.6f);
+                            DrawMod.DrawTextColouredBradatro(ref canvasGraphics, "MTH", game.BradatroFont5, 0, 0, System.Drawing.Color.FromArgb(170, byte.MaxValue, byte.MaxValue, byte.MaxValue), true);
                         }
                     }
                 }
             }
-            graphics1.Dispose();
-            graphics2.Dispose();
-            bitmap2.Dispose();
+            canvasGraphics.Dispose();
+            backgroundGraphics.Dispose();
+            background.Dispose();
             // The relation bar is dropped for people portraits, for ids below 1, and when the
             // change is outside -100..100.
             if (isPeoplePortraitGroup < 1)
@@ -738,11 +738,11 @@ namespace WindowsApplication1
             // At native size with no bar, the working canvas itself is returned and becomes the
             // caller's. Otherwise a scaled copy is returned and the canvas is disposed.
             if (w == 100 & h == 140 & showRelation == false)
-                return bitmap1;
-            System.Drawing.Bitmap bitmap3_1 = new System.Drawing.Bitmap(w, h, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-            bitmap3_1.SetResolution((float)DrawMod.DPIx, (float)DrawMod.DPIy);
-            System.Drawing.Graphics graphics3_1 = System.Drawing.Graphics.FromImage((System.Drawing.Image)bitmap3_1);
-            DrawMod.DrawScaled(ref graphics3_1, ref bitmap1, 0, 0, w, h, true);
+                return canvas;
+            System.Drawing.Bitmap scaled = new System.Drawing.Bitmap(w, h, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+            scaled.SetResolution(DrawMod.DPIx, DrawMod.DPIy);
+            System.Drawing.Graphics scaledGraphics = System.Drawing.Graphics.FromImage(scaled);
+            DrawMod.DrawScaled(ref scaledGraphics, ref canvas, 0, 0, w, h, true);
             if (showRelation)
             {
                 if (regimeById != game.Data.Turn & regimeById != -1)
@@ -758,59 +758,59 @@ namespace WindowsApplication1
                     }
                     relChange = 0;
                 }
-                System.Drawing.Color col1;
+                System.Drawing.Color relationColour;
                 // Colour bands are 75+ green, 50–74 yellow, 25–49 blue and below 25 red.
                 if (relation >= 75)
-                    col1 = game.seColGreen;
+                    relationColour = game.seColGreen;
                 else if (relation >= 50)
-                    col1 = game.seColYellow;
+                    relationColour = game.seColYellow;
                 else if (relation >= 25)
-                    col1 = game.seColBlue;
+                    relationColour = game.seColBlue;
                 else
-                    col1 = game.seColRed;
-                System.Drawing.Color color1 = DrawMod.LightenColor(col1, -150);
-                System.Drawing.Color col2 = DrawMod.LightenColor(col1, 75);
+                    relationColour = game.seColRed;
+                System.Drawing.Color darkRelationColour = DrawMod.LightenColor(relationColour, -150);
+                System.Drawing.Color lightRelationColour = DrawMod.LightenColor(relationColour, 75);
                 // The badge and number colours are taken halfway toward white so they stay
                 // readable on the dark strip. For example, a channel of 55 becomes 155.
-                System.Drawing.Color color2 = System.Drawing.Color.FromArgb((int)byte.MaxValue, (int)Math.Round((double)((int)byte.MaxValue + (int)game.seColGreen.R) / 2.0), (int)Math.Round((double)((int)byte.MaxValue + (int)game.seColGreen.G) / 2.0), (int)Math.Round((double)((int)byte.MaxValue + (int)game.seColGreen.B) / 2.0));
-                System.Drawing.Color color3 = System.Drawing.Color.FromArgb((int)byte.MaxValue, (int)Math.Round((double)((int)byte.MaxValue + (int)game.seColRed.R) / 2.0), (int)Math.Round((double)((int)byte.MaxValue + (int)game.seColRed.G) / 2.0), (int)Math.Round((double)((int)byte.MaxValue + (int)game.seColRed.B) / 2.0));
-                System.Drawing.Color col1_1 = System.Drawing.Color.FromArgb((int)byte.MaxValue, (int)Math.Round((double)((int)byte.MaxValue + (int)col2.R) / 2.0), (int)Math.Round((double)((int)byte.MaxValue + (int)col2.G) / 2.0), (int)Math.Round((double)((int)byte.MaxValue + (int)col2.B) / 2.0));
+                System.Drawing.Color gainColour = System.Drawing.Color.FromArgb(byte.MaxValue, (int)Math.Round((byte.MaxValue + game.seColGreen.R) / 2.0), (int)Math.Round((byte.MaxValue + game.seColGreen.G) / 2.0), (int)Math.Round((byte.MaxValue + game.seColGreen.B) / 2.0));
+                System.Drawing.Color lossColour = System.Drawing.Color.FromArgb(byte.MaxValue, (int)Math.Round((byte.MaxValue + game.seColRed.R) / 2.0), (int)Math.Round((byte.MaxValue + game.seColRed.G) / 2.0), (int)Math.Round((byte.MaxValue + game.seColRed.B) / 2.0));
+                System.Drawing.Color relationTextColour = System.Drawing.Color.FromArgb(byte.MaxValue, (int)Math.Round((byte.MaxValue + lightRelationColour.R) / 2.0), (int)Math.Round((byte.MaxValue + lightRelationColour.G) / 2.0), (int)Math.Round((byte.MaxValue + lightRelationColour.B) / 2.0));
                 // Small portraits get a thinner bar and a smaller font. A shadow is drawn 1 px
                 // offset before each text.
                 if (h <= 110)
                 {
-                    DrawMod.DrawBlock(ref graphics3_1, 3, h - 12, w - 6, 6, 0, 0, 0, 128);
+                    DrawMod.DrawBlock(ref scaledGraphics, 3, h - 12, w - 6, 6, 0, 0, 0, 128);
                     // The bar fill is proportional to the relation. For example, w 100 and
                     // relation 50 gives (100 - 6) * 0.5 = 47 px.
-                    DrawMod.DrawBlockGradient(ref graphics3_1, 3, h - 12, (int)Math.Round((double)(w - 6) * ((double)relation / 100.0)), 6, color1, col1);
-                    DrawMod.DrawTextColouredConsole(ref graphics3_1, relation.ToString(), game.BradatroFont7, 7, h - 16, System.Drawing.Color.FromArgb(128, 0, 0, 0));
-                    DrawMod.DrawTextColouredConsole(ref graphics3_1, relation.ToString(), game.BradatroFont7, 6, h - 17, col1_1);
+                    DrawMod.DrawBlockGradient(ref scaledGraphics, 3, h - 12, (int)Math.Round((w - 6) * (relation / 100.0)), 6, darkRelationColour, relationColour);
+                    DrawMod.DrawTextColouredConsole(ref scaledGraphics, relation.ToString(), game.BradatroFont7, 7, h - 16, System.Drawing.Color.FromArgb(128, 0, 0, 0));
+                    DrawMod.DrawTextColouredConsole(ref scaledGraphics, relation.ToString(), game.BradatroFont7, 6, h - 17, relationTextColour);
                 }
                 else
                 {
-                    DrawMod.DrawBlock(ref graphics3_1, 4, h - 16, w - 8, 8, 0, 0, 0, 128);
-                    DrawMod.DrawBlockGradient(ref graphics3_1, 4, h - 16, (int)Math.Round((double)(w - 8) * ((double)relation / 100.0)), 8, color1, col1);
-                    DrawMod.DrawTextColouredConsole(ref graphics3_1, relation.ToString(), game.BradatroFont16, 9, h - 20, System.Drawing.Color.FromArgb(128, 0, 0, 0));
-                    DrawMod.DrawTextColouredConsole(ref graphics3_1, relation.ToString(), game.BradatroFont16, 8, h - 21, col1_1);
+                    DrawMod.DrawBlock(ref scaledGraphics, 4, h - 16, w - 8, 8, 0, 0, 0, 128);
+                    DrawMod.DrawBlockGradient(ref scaledGraphics, 4, h - 16, (int)Math.Round((w - 8) * (relation / 100.0)), 8, darkRelationColour, relationColour);
+                    DrawMod.DrawTextColouredConsole(ref scaledGraphics, relation.ToString(), game.BradatroFont16, 9, h - 20, System.Drawing.Color.FromArgb(128, 0, 0, 0));
+                    DrawMod.DrawTextColouredConsole(ref scaledGraphics, relation.ToString(), game.BradatroFont16, 8, h - 21, relationTextColour);
                 }
                 if (relChange != 0)
                 {
-                    System.Drawing.SizeF sizeF;
+                    System.Drawing.SizeF textSize;
                     if (relChange > 0)
                     {
-                        sizeF = graphics3_1.MeasureString("+" + relChange.ToString(), game.BradatroFont16);
+                        textSize = scaledGraphics.MeasureString("+" + relChange.ToString(), game.BradatroFont16);
                         // The badge is right-aligned 3 px from the edge, with its width measured
                         // from the actual text.
-                        DrawMod.DrawBlock(ref graphics3_1, (int)Math.Round((double)((float)w - (3f + sizeF.Width) + 1f)), h - 18, (int)Math.Round((double)(sizeF.Width + 2f)), 14, 0, 0, 0, 128);
-                        DrawMod.DrawTextColouredConsole(ref graphics3_1, "+" + relChange.ToString(), game.BradatroFont16, (int)Math.Round((double)((float)w - (3f + sizeF.Width) + 1f)), h - 17, System.Drawing.Color.FromArgb(128, 0, 0, 0));
-                        DrawMod.DrawTextColouredConsole(ref graphics3_1, "+" + relChange.ToString(), game.BradatroFont16, (int)Math.Round((double)((float)w - (3f + sizeF.Width))), h - 18, color2);
+                        DrawMod.DrawBlock(ref scaledGraphics, (int)Math.Round(w - (3f + textSize.Width) + 1f), h - 18, (int)Math.Round(textSize.Width + 2f), 14, 0, 0, 0, 128);
+                        DrawMod.DrawTextColouredConsole(ref scaledGraphics, "+" + relChange.ToString(), game.BradatroFont16, (int)Math.Round(w - (3f + textSize.Width) + 1f), h - 17, System.Drawing.Color.FromArgb(128, 0, 0, 0));
+                        DrawMod.DrawTextColouredConsole(ref scaledGraphics, "+" + relChange.ToString(), game.BradatroFont16, (int)Math.Round(w - (3f + textSize.Width)), h - 18, gainColour);
                     }
                     else if (relChange < 0)
                     {
-                        sizeF = graphics3_1.MeasureString(relChange.ToString(), game.BradatroFont16);
-                        DrawMod.DrawBlock(ref graphics3_1, (int)Math.Round((double)((float)w - (3f + sizeF.Width) + 1f)), h - 18, (int)Math.Round((double)(sizeF.Width + 2f)), 14, 0, 0, 0, 128);
-                        DrawMod.DrawTextColouredConsole(ref graphics3_1, relChange.ToString(), game.BradatroFont16, (int)Math.Round((double)((float)w - (3f + sizeF.Width) + 1f)), h - 17, System.Drawing.Color.FromArgb(128, 0, 0, 0));
-                        DrawMod.DrawTextColouredConsole(ref graphics3_1, relChange.ToString(), game.BradatroFont16, (int)Math.Round((double)((float)w - (3f + sizeF.Width))), h - 18, color3);
+                        textSize = scaledGraphics.MeasureString(relChange.ToString(), game.BradatroFont16);
+                        DrawMod.DrawBlock(ref scaledGraphics, (int)Math.Round(w - (3f + textSize.Width) + 1f), h - 18, (int)Math.Round(textSize.Width + 2f), 14, 0, 0, 0, 128);
+                        DrawMod.DrawTextColouredConsole(ref scaledGraphics, relChange.ToString(), game.BradatroFont16, (int)Math.Round(w - (3f + textSize.Width) + 1f), h - 17, System.Drawing.Color.FromArgb(128, 0, 0, 0));
+                        DrawMod.DrawTextColouredConsole(ref scaledGraphics, relChange.ToString(), game.BradatroFont16, (int)Math.Round(w - (3f + textSize.Width)), h - 18, lossColour);
                     }
                 }
             }
@@ -818,15 +818,15 @@ namespace WindowsApplication1
             // corner at 60 % opacity.
             if (regimeById != game.Data.Turn & isPeopleType == -1 && regimeById > -1)
             {
-                int symbolSize = (int)Math.Round((double)w * 0.4);
+                int symbolSize = (int)Math.Round(w * 0.4);
                 image = BitmapStore.GetBitmap(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
-                int width2 = BitmapStore.GetWidth(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
-                int height2 = BitmapStore.Getheight(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
-                DrawMod.DrawScaledColorized(ref graphics3_1, ref image, w - symbolSize, h - symbolSize, symbolSize, symbolSize, width2, height2, 1f, 1f, 1f, 0.6f);
+                int symbolWidth = BitmapStore.GetWidth(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
+                int symbolHeight = BitmapStore.Getheight(game.Data.RegimeObj[regimeById].SymbolSpriteNr, 0);
+                DrawMod.DrawScaledColorized(ref scaledGraphics, ref image, w - symbolSize, h - symbolSize, symbolSize, symbolSize, symbolWidth, symbolHeight, 1f, 1f, 1f, 0.6f);
             }
-            graphics3_1.Dispose();
-            bitmap1.Dispose();
-            return bitmap3_1;
+            scaledGraphics.Dispose();
+            canvas.Dispose();
+            return scaled;
         }
     }
 }
