@@ -17,18 +17,15 @@ namespace WindowsApplication1
         /// </summary>
         public void ZoneEconomy_ExposureEffects(ref HelperEconomyData hed, string datalib, int overruleX = -1, int overruleY = -1, int overruleRAD = -1, int overrulePercKill = 0)
         {
-            int slot298 = game.HandyFunctionsObj.GetStringListByID(CheckStringlistID(datalib, 298, 0, 0));
-            int slot287 = DrawMod.TGame.HandyFunctionsObj.GetStringListByID(DrawMod.TGame.EventRelatedObj.CheckStringlistID(datalib, 287, 0, 0));
-            int slot361 = game.HandyFunctionsObj.GetStringListByID(game.EventRelatedObj.CheckStringlistID(datalib, 361, 0, 0));
             int slotPointKeys = game.HandyFunctionsObj.GetStringListByID(DrawMod.TGame.EventRelatedObj.CheckStringlistID(datalib, 166, 0, 0));
             int slotRegimeKeys = game.HandyFunctionsObj.GetStringListByID(CheckStringlistID(datalib, 187, 0, 0));
-            bool peaceful = false;
+            bool strongRadProtection = false;
             // Radiation protection from assets is stronger when the regime key 301 holds 100 or
             // more, and only once Turn is above -1. With protection level 0 or higher it goes from
             // 500 to 600, and with level -2 from 200 to 400.
             if (game.Data.Turn > -1 && (int)Math.Round(Conversion.Val(game.Data.StringListObj[slotRegimeKeys].GetData2(0, 301, 1, hed.regid, 2))) >= 100)
             {
-                peaceful = true;
+                strongRadProtection = true;
             }
 
             // These three loss fields are cleared on every call, so a zone with no losses this
@@ -227,7 +224,7 @@ namespace WindowsApplication1
                                             atmosProt = (int)Math.Round(3 * effectiveness / 100.0);
                                             bioProt = (int)Math.Round(3 * effectiveness / 100.0);
                                             tempProt = (int)Math.Round(273 * effectiveness / 100.0);
-                                            if (peaceful)
+                                            if (strongRadProtection)
                                             {
                                                 radProt = (int)Math.Round(600 * effectiveness / 100.0);
                                             }
@@ -241,7 +238,7 @@ namespace WindowsApplication1
                                             atmosProt = (int)Math.Round(2 * effectiveness / 100.0);
                                             bioProt = (int)Math.Round(2 * effectiveness / 100.0);
                                             tempProt = (int)Math.Round(50 * effectiveness / 100.0);
-                                            if (peaceful)
+                                            if (strongRadProtection)
                                             {
                                                 radProt = (int)Math.Round(600 * effectiveness / 100.0);
                                             }
@@ -255,7 +252,7 @@ namespace WindowsApplication1
                                             atmosProt = (int)Math.Round(1 * effectiveness / 100.0);
                                             bioProt = (int)Math.Round(1 * effectiveness / 100.0);
                                             tempProt = (int)Math.Round(20 * effectiveness / 100.0);
-                                            if (peaceful)
+                                            if (strongRadProtection)
                                             {
                                                 radProt = (int)Math.Round(400 * effectiveness / 100.0);
                                             }
@@ -346,7 +343,7 @@ namespace WindowsApplication1
                                     int treatmentCapacity = treatmentPoints * 400;
                                     if (treatmentCapacity > workerRadExposure)
                                     {
-                                        treatmentRatio = (float)((double)(treatmentCapacity - workerRadExposure) / (double)popRadExposure);
+                                        treatmentRatio = (float)((double)(treatmentCapacity - workerRadExposure) / popRadExposure);
                                     }
                                     else
                                     {
@@ -372,7 +369,7 @@ namespace WindowsApplication1
                                         }
                                         else if (workers + colonists > 0)
                                         {
-                                            levelCut = (int)Math.Round((double)(400 * used) / (double)(workers + colonists));
+                                            levelCut = (int)Math.Round((double)(400 * used) / (workers + colonists));
                                             pointsUsed = (int)Math.Round(used * Math.Min(400, radHazLevelOrg) / 400.0);
                                             workerRadExposure = workerRadExposure - (Math.Min(pointsUsed, radHazLevelOrg) * (workers + colonists));
                                             treatmentPoints = treatmentPoints - pointsUsed;
@@ -387,7 +384,7 @@ namespace WindowsApplication1
                                             // Population gets floor(400 * ratio). At ratio 0.5
                                             // that is a 200 cut, scaled down again if the points
                                             // do not cover every head.
-                                            levelCut = (int)Math.Round(Math.Floor((double)(400f * treatmentRatio)));
+                                            levelCut = (int)Math.Round(Math.Floor(400f * treatmentRatio));
                                             pointsUsed = (int)Math.Round(used * Math.Min(levelCut, radHazLevel) / 400.0);
                                             popRadExposure = popRadExposure - (Math.Min(pointsUsed, radHazLevel) * pop);
                                             treatmentPoints = treatmentPoints - pointsUsed;
@@ -395,7 +392,7 @@ namespace WindowsApplication1
                                         }
                                         else if (pop > 0)
                                         {
-                                            levelCut = (int)Math.Round((double)((int)Math.Round(Math.Floor((double)(400f * treatmentRatio))) * used) / (double)pop);
+                                            levelCut = (int)Math.Round((double)((int)Math.Round(Math.Floor(400f * treatmentRatio)) * used) / pop);
                                             pointsUsed = (int)Math.Round(used * Math.Min(levelCut, radHazLevel) / 400.0);
                                             popRadExposure = popRadExposure - (Math.Min(pointsUsed, radHazLevel) * pop);
                                             treatmentPoints = treatmentPoints - pointsUsed;
@@ -428,7 +425,7 @@ namespace WindowsApplication1
                                     }
                                     if (protectCapacity > workerRadExposure)
                                     {
-                                        treatmentRatio = (float)((double)(protectCapacity - workerRadExposure) / (double)popRadExposure);
+                                        treatmentRatio = (float)((double)(protectCapacity - workerRadExposure) / popRadExposure);
                                     }
                                     else
                                     {
@@ -447,7 +444,7 @@ namespace WindowsApplication1
                                         }
                                         else if (workers + colonists > 0)
                                         {
-                                            levelCut = (int)Math.Round((double)(800 * used) / (double)(workers + colonists));
+                                            levelCut = (int)Math.Round((double)(800 * used) / (workers + colonists));
                                             pointsUsed = (int)Math.Round(used * Math.Min(800, radHazLevelOrg) / 800.0);
                                             workerRadExposure = workerRadExposure - (Math.Min(pointsUsed, radHazLevelOrg) * (workers + colonists));
                                             protectPoints = protectPoints - pointsUsed;
@@ -459,7 +456,7 @@ namespace WindowsApplication1
                                         int used = Math.Min(pop, protectPoints);
                                         if (used >= pop)
                                         {
-                                            levelCut = (int)Math.Round(Math.Floor((double)(800f * treatmentRatio)));
+                                            levelCut = (int)Math.Round(Math.Floor(800f * treatmentRatio));
                                             pointsUsed = (int)Math.Round(used * Math.Min(levelCut, radHazLevel) / 800.0);
                                             popRadExposure = popRadExposure - (Math.Min(pointsUsed, radHazLevel) * pop);
                                             protectPoints = protectPoints - pointsUsed;
@@ -467,7 +464,7 @@ namespace WindowsApplication1
                                         }
                                         else if (pop > 0)
                                         {
-                                            levelCut = (int)Math.Round((double)((int)Math.Round(Math.Floor((double)(800f * treatmentRatio))) * used) / (double)pop);
+                                            levelCut = (int)Math.Round((double)((int)Math.Round(Math.Floor(800f * treatmentRatio)) * used) / pop);
                                             pointsUsed = (int)Math.Round(used * Math.Min(levelCut, radHazLevel) / 800.0);
                                             popRadExposure = popRadExposure - (Math.Min(pointsUsed, radHazLevel) * pop);
                                             protectPoints = protectPoints - pointsUsed;
@@ -1499,7 +1496,7 @@ namespace WindowsApplication1
                     {
                         // The weighted drop is averaged over the whole zone population. Example: a
                         // weighted loss of 300 over pop 50 lowers happiness by 6.
-                        int hapLoss = (int)Math.Round((double)popHapLossWeighted / (double)hed.pop);
+                        int hapLoss = (int)Math.Round((double)popHapLossWeighted / hed.pop);
                         hed.popHapiness = hed.popHapiness - hapLoss;
                         if (hed.popHapiness < 0)
                         {
@@ -1520,7 +1517,7 @@ namespace WindowsApplication1
                 {
                     if (workerHapAffected > 0)
                     {
-                        int hapLoss = (int)Math.Round((double)workerHapLossWeighted / (double)hed.worker);
+                        int hapLoss = (int)Math.Round((double)workerHapLossWeighted / hed.worker);
                         hed.workerHapiness = hed.workerHapiness - hapLoss;
                         if (hed.workerHapiness < 0)
                         {
@@ -1554,7 +1551,7 @@ namespace WindowsApplication1
                         // 9 loses 30 - 24 = 6, and item 12 takes the other 2, leaving 24 and 8.
                         int total = weight12 + weight9;
                         int remaining = total - colonistLoss;
-                        float remainingRatio = (float)((double)remaining / (double)total);
+                        float remainingRatio = (float)((double)remaining / total);
                         // toRemove equals colonistLoss; it is written this way to pair with the
                         // ratio above.
                         int toRemove = total - remaining;
@@ -1568,7 +1565,7 @@ namespace WindowsApplication1
                         }
                         else if (weight9 > 0 & weight12 > 0)
                         {
-                            int cut = weight9 - (int)Math.Round((double)(float)(weight9 * remainingRatio));
+                            int cut = weight9 - (int)Math.Round(weight9 * remainingRatio);
                             // The item 9 cut is capped so rounding can never take more than the
                             // full loss.
                             if (cut > toRemove)
@@ -1653,16 +1650,16 @@ namespace WindowsApplication1
                         // Example: food 20 against item 9 = 30 and item 12 = 10 gives 0.5 / 4 =
                         // 0.125. Item 9 loses ceil(3.75) = 4 to 26, and item 12 loses ceil(1.25) =
                         // 2 to 8.
-                        float fedRatio = (float)(1.0 - (double)food / (double)(need9 + need12));
-                        fedRatio /= 4f;
-                        int cut = (int)Math.Round(Math.Ceiling((double)(need9 * fedRatio)));
+                        float unfedShare = (float)(1.0 - (double)food / (need9 + need12));
+                        unfedShare /= 4f;
+                        int cut = (int)Math.Round(Math.Ceiling(need9 * unfedShare));
                         need9 -= cut;
                         if (0 > need9)
                         {
                             need9 = 0;
                         }
                         game.Data.LocObj[hed.locNr].items.list.Add(9, need9, 0, 0, 0, 0, 0, true, false);
-                        cut = (int)Math.Round(Math.Ceiling((double)(need12 * fedRatio)));
+                        cut = (int)Math.Round(Math.Ceiling(need12 * unfedShare));
                         need12 -= cut;
                         if (0 > need12)
                         {
